@@ -17,6 +17,9 @@ namespace Demo
     public class Unit
     {
         [STAThread]
+        static void Main() { Demo(); }
+
+        [STAThread]
         public static void Demo()
         {
             // The application must be initialized before any form is created.

@@ -1,6 +1,8 @@
 namespace BELNOTEC.Data.SQL.AdoNet {
 public partial class TKAADONETConnector : Borland.Vcl.ADONETDb.TADONETConnector
 {
+  internal TKASQLAdoNet FKASQLAdoNet;
+
   /// <summary>
   /// Runs the inherited post handling first, then hands the owning component this connector so it
   /// can react to the saved row.
