@@ -73,10 +73,18 @@ namespace Borland.Vcl.ADONETDb
 
         void RowChanged(object sender, DataRowChangeEventArgs e)
         {
-            if (e.Action == DataRowAction.Add || e.Action == DataRowAction.Change) DoAfterPost();
+            if (e.Action == DataRowAction.Add || e.Action == DataRowAction.Change) Raise(DoAfterPost);
         }
 
-        void RowDeleted(object sender, DataRowChangeEventArgs e) { DoAfterDelete(); }
+        void RowDeleted(object sender, DataRowChangeEventArgs e) { Raise(DoAfterDelete); }
+
+        /// <summary>The DataTable ignores what its event handlers throw, so an error is raised to the
+        /// application instead, as an unhandled exception of a VCL program is.</summary>
+        static void Raise(Action post)
+        {
+            try { post(); }
+            catch (Exception e) { System.Windows.Forms.Application.OnThreadException(e); }
+        }
 
         public void ApplyUpdates(DbDataAdapter Adapter) { Adapter.Update(DataTable); }
     }
