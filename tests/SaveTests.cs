@@ -37,7 +37,7 @@ public class SaveTests : ServerTests
         Assert.Equal(1, Rows(component).Count);
 
         Exception raised = null;
-        System.Windows.Forms.Application.ThreadException += (sender, e) => raised = e.Exception;
+        Borland.Vcl.Forms.Unit.Application.OnException += (sender, e) => raised = e;
         Rows(Open("demo")).Add(1L, "duplicate", null);
         Assert.IsType<SqlException>(raised);
         Assert.Equal("1=one/1.5", ServerRows());

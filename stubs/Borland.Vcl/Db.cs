@@ -78,12 +78,12 @@ namespace Borland.Vcl.ADONETDb
 
         void RowDeleted(object sender, DataRowChangeEventArgs e) { Raise(DoAfterDelete); }
 
-        /// <summary>The DataTable ignores what its event handlers throw, so an error is raised to the
-        /// application instead, as an unhandled exception of a VCL program is.</summary>
+        /// <summary>The DataTable ignores what its event handlers throw, so an error goes to the
+        /// application instead, as an unhandled exception of a VCL program does.</summary>
         static void Raise(Action post)
         {
             try { post(); }
-            catch (Exception e) { System.Windows.Forms.Application.OnThreadException(e); }
+            catch (Exception e) { Borland.Vcl.Forms.Unit.Application.HandleException(e); }
         }
 
         public void ApplyUpdates(DbDataAdapter Adapter) { Adapter.Update(DataTable); }

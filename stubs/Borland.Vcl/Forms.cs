@@ -105,9 +105,22 @@ namespace Borland.Vcl.Forms
         }
     }
 
+    public delegate void TExceptionEvent(object Sender, Exception E);
+
     public class TApplication : Component
     {
         public Form MainForm;
+
+        public event TExceptionEvent OnException;
+
+        /// <summary>Takes an exception that no caller can take: OnException gets it, or else its message
+        /// is shown once the current message is done, as the VCL's message loop does.</summary>
+        public void HandleException(Exception E)
+        {
+            if (OnException != null) OnException(this, E);
+            else if (MainForm != null) MainForm.BeginInvoke((Action)(() => MessageBox.Show(E.Message)));
+            else Console.Error.WriteLine(E);
+        }
 
         /// <summary>Windows Forms needs nothing prepared before the first form.</summary>
         public void Initialize() { }
@@ -180,9 +193,13 @@ namespace Borland.Vcl.DBGrids
             else base.OnKeyDown(e);
         }
 
+        /// <summary>A shown grid rebinds once its current work is done: the data set may change while
+        /// the grid commits a row (a failed post reloads the table).</summary>
         void DataSetChanged(object sender, EventArgs e)
         {
-            base.DataSource = (FDataSource?.DataSet as TADONETConnector)?.DataTable;
+            Action rebind = () => base.DataSource = (FDataSource?.DataSet as TADONETConnector)?.DataTable;
+            if (IsHandleCreated) BeginInvoke(rebind);
+            else rebind();
         }
     }
 }
