@@ -109,13 +109,11 @@ namespace SqlServer
         /// <summary>Sends a reply as tabular-result packets of at most 4096 bytes.</summary>
         static void Send(Stream stream, byte[] data)
         {
-            for (int at = 0, id = 1; at < data.Length || at == 0; id++)
+            for (int at = 0, id = 1, n; at < data.Length; at += n, id++)
             {
-                int n = Math.Min(4088, data.Length - at);
-                bool last = at + n == data.Length;
-                stream.Write(new byte[] { 4, (byte)(last ? 1 : 0), (byte)((n + 8) >> 8), (byte)(n + 8), 0, 0, (byte)id, 0 }, 0, 8);
+                n = Math.Min(4088, data.Length - at);
+                stream.Write(new byte[] { 4, (byte)(at + n == data.Length ? 1 : 0), (byte)((n + 8) >> 8), (byte)(n + 8), 0, 0, (byte)id, 0 }, 0, 8);
                 stream.Write(data, at, n);
-                if ((at += n) == data.Length) break;
             }
         }
 
