@@ -74,12 +74,9 @@ namespace Borland.Vcl.Classes
         public static void FreeNotification(this Component Self, Component AComponent)
         {
             if (StateOf(Self).Watchers.ContainsKey(AComponent)) return;
-            EventHandler handler = (sender, e) =>
-            {
-                MethodInfo own = AComponent.GetType().GetMethod("Notification", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                if (own != null) own.Invoke(AComponent, new object[] { Self, TOperation.opRemove });
-                else Notification(AComponent, Self, TOperation.opRemove);
-            };
+            EventHandler handler = (sender, e) => AComponent.GetType()
+                .GetMethod("Notification", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                ?.Invoke(AComponent, new object[] { Self, TOperation.opRemove });
             StateOf(Self).Watchers[AComponent] = handler;
             Self.Disposed += handler;
         }
