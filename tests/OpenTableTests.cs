@@ -23,6 +23,24 @@ public class OpenTableTests : ServerTests
     }
 
     [Fact]
+    public void ActiveAgainOrFailingLeavesNoConnectionOpen()
+    {
+        Server.Run("CREATE TABLE t1 (id INTEGER PRIMARY KEY); CREATE TABLE t2 (id INTEGER PRIMARY KEY); CREATE TABLE nokey (name TEXT)");
+        var component = Open("t1");
+        var first = component.ADONETSQLConnection;
+        component.TableName = "t2";
+        component.Active = true;
+        Assert.Equal(System.Data.ConnectionState.Closed, first.State);
+        Assert.Equal("t2", component.ADONETConnector.DataTable.TableName);
+        component.DataSource = new TDataSource(null);
+        component.TableName = "nokey";
+        Assert.ThrowsAny<InvalidOperationException>(() => component.Active = true);
+        Assert.False(component.Active);
+        Assert.Null(component.ADONETSQLConnection);
+        Assert.Same(component.ADONETConnector, component.DataSource.DataSet);
+    }
+
+    [Fact]
     public void TablesListsTheUserTablesOrNothing()
     {
         Server.Run("CREATE TABLE t1 (id INTEGER PRIMARY KEY); CREATE TABLE t2 (id INTEGER PRIMARY KEY)");

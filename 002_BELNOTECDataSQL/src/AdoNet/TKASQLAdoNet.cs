@@ -152,44 +152,58 @@ namespace BELNOTEC.Data.SQL.AdoNet
 
             object tempObject;
 
-            // FActive is set before the work is done, so if Open or Fill throws, Active already
-            // reads the new value even though no table is loaded.
+            // Activating again first closes and frees what the previous activation opened.
+            if (Value && FActive) Active = false;
+
+            // FActive is set before the work is done; if any step throws, the catch below turns
+            // the component off again, so Active never reads true without a loaded table.
             FActive = Value;
 
             if (FActive)
             {
-                // The data source is detached while the connector is rebuilt so bound controls do
-                // not read a half-filled table, and is reattached only after Fill succeeds.
-                if (FDataSource != null) FDataSource.DataSet = null;
-                FADONETSQLConnection = new SqlConnection();
-                FADONETSQLAdapter = new SqlDataAdapter();
-                FDONETSQLCommandBuilder = new SqlCommandBuilder(ADONETSQLAdapter);
+                try
+                {
+                    // The data source is detached while the connector is rebuilt so bound controls do
+                    // not read a half-filled table, and is reattached once Fill succeeds.
+                    if (FDataSource != null) FDataSource.DataSet = null;
+                    FADONETSQLConnection = new SqlConnection();
+                    FADONETSQLAdapter = new SqlDataAdapter();
+                    FDONETSQLCommandBuilder = new SqlCommandBuilder(ADONETSQLAdapter);
                 
-                FADONETSQLDataSet = new DataSet();
+                    FADONETSQLDataSet = new DataSet();
 
-                FADONETSQLConnection.ConnectionString = ConnectionString;
-                FADONETSQLConnection.Open();
+                    FADONETSQLConnection.ConnectionString = ConnectionString;
+                    FADONETSQLConnection.Open();
 
-                // FSQL.Text is a Format pattern whose %s receives the table name; each "]" is
-                // doubled so a name like a]b stays inside the [%s] brackets of the default query
-                // as [a]]b]. A custom SQL text must keep exactly the placeholders Format can fill
-                // from one argument.
-                FADONETSQLCommand = new SqlCommand(Borland.Vcl.SysUtils.Unit.Format(FSQL.Text, new object[] { FTableName.Replace("]", "]]") }), ADONETSQLConnection);
+                    // FSQL.Text is a Format pattern whose %s receives the table name; each "]" is
+                    // doubled so a name like a]b stays inside the [%s] brackets of the default query
+                    // as [a]]b]. A custom SQL text must keep exactly the placeholders Format can fill
+                    // from one argument.
+                    FADONETSQLCommand = new SqlCommand(Borland.Vcl.SysUtils.Unit.Format(FSQL.Text, new object[] { FTableName.Replace("]", "]]") }), ADONETSQLConnection);
 
-                FADONETSQLAdapter.SelectCommand = FADONETSQLCommand;
-                // The builder derives these commands from the select command, so they can only be
-                // fetched after SelectCommand is assigned and the connection is open; moving these
-                // lines above would leave nothing to derive from.
-                FADONETSQLAdapter.DeleteCommand = FDONETSQLCommandBuilder.GetDeleteCommand();
-                FADONETSQLAdapter.InsertCommand = FDONETSQLCommandBuilder.GetInsertCommand();
-                FADONETSQLAdapter.UpdateCommand = FDONETSQLCommandBuilder.GetUpdateCommand();
-                // The table inside the dataset is named after FTableName, and the connector looks
-                // it up by that same name on the next line.
-                FADONETSQLAdapter.Fill(FADONETSQLDataSet, FTableName);
-                FADONETConnector.DataTable = FADONETSQLDataSet.Tables[FTableName];
-                FADONETConnector.Active = true;
-                if (FDataSource != null) FDataSource.DataSet = FADONETConnector;
-
+                    FADONETSQLAdapter.SelectCommand = FADONETSQLCommand;
+                    // The builder derives these commands from the select command, so they can only be
+                    // fetched after SelectCommand is assigned and the connection is open; moving these
+                    // lines above would leave nothing to derive from.
+                    FADONETSQLAdapter.DeleteCommand = FDONETSQLCommandBuilder.GetDeleteCommand();
+                    FADONETSQLAdapter.InsertCommand = FDONETSQLCommandBuilder.GetInsertCommand();
+                    FADONETSQLAdapter.UpdateCommand = FDONETSQLCommandBuilder.GetUpdateCommand();
+                    // The table inside the dataset is named after FTableName, and the connector looks
+                    // it up by that same name on the next line.
+                    FADONETSQLAdapter.Fill(FADONETSQLDataSet, FTableName);
+                    FADONETConnector.DataTable = FADONETSQLDataSet.Tables[FTableName];
+                    FADONETConnector.Active = true;
+                    if (FDataSource != null) FDataSource.DataSet = FADONETConnector;
+                }
+                catch
+                {
+                    // A failed step (no key column to derive the commands from, a server that
+                    // refuses, ...) must not leave the connection open: everything is freed, and
+                    // the data source points at the inactive connector again.
+                    Active = false;
+                    if (FDataSource != null) FDataSource.DataSet = FADONETConnector;
+                    throw;
+                }
             }
             else
             {

@@ -77,8 +77,10 @@ public partial class TConnectionEditor : Borland.Vcl.Design.DesignEditors.TStrin
 				this.Modified();
 			}
 		}
-		catch(System.Exception)
+		catch(System.Exception E)
 		{
+			// The IDE's application reports the error; the property keeps its value.
+			Borland.Vcl.Forms.Unit.Application.HandleException(E);
 		}
 	}
 
