@@ -79,7 +79,7 @@ public partial class TConnectionEditor : Borland.Vcl.Design.DesignEditors.TStrin
 		}
 		catch(System.Exception E)
 		{
-			// The IDE's application reports the error; the property keeps its value.
+			// The IDE's application reports the error to the user.
 			Borland.Vcl.Forms.Unit.Application.HandleException(E);
 		}
 	}
