@@ -15,7 +15,7 @@ public class DemoTests
     {
         // The port that the form file's connection string names.
         var server = new TdsServer(14330, ":memory:");
-        server.Run(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../001_Demo/demo.sql")));
+        server.Run(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../Demo/demo.sql")));
         object form = null;
         Borland.Vcl.Forms.Unit.Application.CreateForm(TForm1.TForm1Class.Instance, ref form);
         var demo = (TForm1)form;
