@@ -20,7 +20,7 @@ namespace BELNOTEC.Data.SQL.AdoNet
         internal SqlDataAdapter FADONETSQLAdapter;
         internal DataSet FADONETSQLDataSet;
         internal SqlCommand FADONETSQLCommand;
-        internal SqlCommandBuilder FDONETSQLCommandBuilder;
+        internal SqlCommandBuilder FADONETSQLCommandBuilder;
         internal string FConnectionString;
         internal string FTableName;
         internal TStrings FTables;
@@ -29,7 +29,7 @@ namespace BELNOTEC.Data.SQL.AdoNet
         internal TAdoNetDataSetNotifyEvent FOnPostError;
         internal TAdoNetDataSetNotifyEvent FOnDeleteError;
         internal bool FActive;
-        internal bool Disposed_;
+        internal bool FDisposed;
 
         protected internal void SetADONETSQLAdapter(SqlDataAdapter Value)
         {
@@ -168,7 +168,7 @@ namespace BELNOTEC.Data.SQL.AdoNet
                     if (FDataSource != null) FDataSource.DataSet = null;
                     FADONETSQLConnection = new SqlConnection();
                     FADONETSQLAdapter = new SqlDataAdapter();
-                    FDONETSQLCommandBuilder = new SqlCommandBuilder(ADONETSQLAdapter);
+                    FADONETSQLCommandBuilder = new SqlCommandBuilder(ADONETSQLAdapter);
                 
                     FADONETSQLDataSet = new DataSet();
 
@@ -185,9 +185,9 @@ namespace BELNOTEC.Data.SQL.AdoNet
                     // The builder derives these commands from the select command, so they can only be
                     // fetched after SelectCommand is assigned and the connection is open; moving these
                     // lines above would leave nothing to derive from.
-                    FADONETSQLAdapter.DeleteCommand = FDONETSQLCommandBuilder.GetDeleteCommand();
-                    FADONETSQLAdapter.InsertCommand = FDONETSQLCommandBuilder.GetInsertCommand();
-                    FADONETSQLAdapter.UpdateCommand = FDONETSQLCommandBuilder.GetUpdateCommand();
+                    FADONETSQLAdapter.DeleteCommand = FADONETSQLCommandBuilder.GetDeleteCommand();
+                    FADONETSQLAdapter.InsertCommand = FADONETSQLCommandBuilder.GetInsertCommand();
+                    FADONETSQLAdapter.UpdateCommand = FADONETSQLCommandBuilder.GetUpdateCommand();
                     // The table inside the dataset is named after FTableName, and the connector looks
                     // it up by that same name on the next line.
                     FADONETSQLAdapter.Fill(FADONETSQLDataSet, FTableName);
@@ -215,9 +215,9 @@ namespace BELNOTEC.Data.SQL.AdoNet
                 {
                     tempObject = FADONETSQLDataSet; Borland.Vcl.SysUtils.Unit.FreeAndNil(ref tempObject); FADONETSQLDataSet = (DataSet)tempObject;
                 }
-                if (FDONETSQLCommandBuilder != null)
+                if (FADONETSQLCommandBuilder != null)
                 {
-                    tempObject = FDONETSQLCommandBuilder; Borland.Vcl.SysUtils.Unit.FreeAndNil(ref tempObject); FDONETSQLCommandBuilder = (SqlCommandBuilder)tempObject;
+                    tempObject = FADONETSQLCommandBuilder; Borland.Vcl.SysUtils.Unit.FreeAndNil(ref tempObject); FADONETSQLCommandBuilder = (SqlCommandBuilder)tempObject;
                 }
                 if (FADONETSQLCommand != null)
                 {
@@ -236,8 +236,8 @@ namespace BELNOTEC.Data.SQL.AdoNet
         }
 
         private const BindingFlags InvokeSetFlags = BindingFlags.SetProperty;
-        private const BindingFlags InvokeGetFlags = BindingFlags.InvokeMethod;
-        private const BindingFlags InvokePropFlags = BindingFlags.GetProperty;
+        private const BindingFlags InvokeMethodFlags = BindingFlags.InvokeMethod;
+        private const BindingFlags InvokeGetFlags = BindingFlags.GetProperty;
 
         protected internal void DoAfterPost(TDataSet DataSet)
         {
@@ -318,7 +318,7 @@ namespace BELNOTEC.Data.SQL.AdoNet
             FADONETSQLConnection = null;
             FADONETSQLAdapter = null;
             FADONETSQLCommand = null;
-            FDONETSQLCommandBuilder = null;
+            FADONETSQLCommandBuilder = null;
         }
 
         /// <summary>
@@ -327,14 +327,14 @@ namespace BELNOTEC.Data.SQL.AdoNet
         /// </summary>
         public new virtual void Dispose()
         {
-            if (!Disposed_)
+            if (!FDisposed)
             {
                 Active = false;
                 FTables.Free();
                 FSQL.Free();
                 base.Dispose();
 
-                Disposed_ = true;
+                FDisposed = true;
             }
         }
 
@@ -367,11 +367,11 @@ namespace BELNOTEC.Data.SQL.AdoNet
             if (DL != null)
                 if (ConnectStr == "")
                 {
-                    S = DL.GetType().InvokeMember("PromptNew", InvokeGetFlags, null, DL, null);
+                    S = DL.GetType().InvokeMember("PromptNew", InvokeMethodFlags, null, DL, null);
                     try
                     {
                         if (S != null)
-                            lReturn = S.GetType().InvokeMember("ConnectionString", InvokePropFlags, null, S, null).ToString();
+                            lReturn = S.GetType().InvokeMember("ConnectionString", InvokeGetFlags, null, S, null).ToString();
                         else
                             lReturn = "";
                     }
@@ -386,8 +386,8 @@ namespace BELNOTEC.Data.SQL.AdoNet
                     Conn.GetType().InvokeMember("ConnectionString", InvokeSetFlags, null, Conn, Params);
 
                     Params[0] = Conn;
-                    if ((bool)DL.GetType().InvokeMember("PromptEdit", InvokeGetFlags, null, DL, Params))
-                        lReturn = Conn.GetType().InvokeMember("ConnectionString", InvokePropFlags, null, Conn, null).ToString();
+                    if ((bool)DL.GetType().InvokeMember("PromptEdit", InvokeMethodFlags, null, DL, Params))
+                        lReturn = Conn.GetType().InvokeMember("ConnectionString", InvokeGetFlags, null, Conn, null).ToString();
                 }
 
             // Everything up to and including the first ';' is dropped: "Provider=SQLOLEDB;Data

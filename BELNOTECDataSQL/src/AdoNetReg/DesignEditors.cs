@@ -14,7 +14,7 @@ public partial class TTableNameEditor : Borland.Vcl.Design.DesignEditors.TString
 	{
 		System.Int32 i;
 		System.Int32 Fi;
-		Borland.Vcl.Classes.TStringList FTempL;
+		Borland.Vcl.Classes.TStringList TempList;
 
 		// Only the first selected component is inspected; any other type yields an empty
 		// drop-down.
@@ -23,17 +23,17 @@ public partial class TTableNameEditor : Borland.Vcl.Design.DesignEditors.TString
 		BELNOTEC.Data.SQL.AdoNet.TKASQLAdoNet DS = (this.GetComponent(0) as BELNOTEC.Data.SQL.AdoNet.TKASQLAdoNet);
 		// Without a connection string there is nothing to list, so the drop-down stays empty.
 		if (string.IsNullOrEmpty(DS.ConnectionString)) return;
-		FTempL = new Borland.Vcl.Classes.TStringList();
+		TempList = new Borland.Vcl.Classes.TStringList();
 		try
 		{
 			// Works on a copy of the table list, and the finally block frees that copy even if
 			// Proc throws.
-			FTempL.Assign(DS.Tables);
-			for (i = 0, Fi = FTempL.Count - 1; i <= Fi; ++i) Proc.Invoke(FTempL.get_Strings(i));
+			TempList.Assign(DS.Tables);
+			for (i = 0, Fi = TempList.Count - 1; i <= Fi; ++i) Proc.Invoke(TempList.get_Strings(i));
 		}
 		finally
 		{
-			FTempL.Free();
+			TempList.Free();
 		}
 	}
 
