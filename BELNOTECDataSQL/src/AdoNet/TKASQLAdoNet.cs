@@ -92,16 +92,12 @@ namespace BELNOTEC.Data.SQL.AdoNet
         /// </summary>
         protected internal TStrings GetTables()
         {
-            TStrings GetTables_result;
-
             SqlConnection con = null;
 
             SqlDataAdapter a = null;
             DataSet s = null;
 
-            TStrings Ln = FTables;
-
-            Ln.Clear();
+            FTables.Clear();
 
             if (!string.IsNullOrEmpty(FConnectionString))
             {
@@ -112,9 +108,9 @@ namespace BELNOTEC.Data.SQL.AdoNet
                     s = new DataSet();
                     a.Fill(s, "sysobjects");
 
-                    for (int i = 0, _to = (s.Tables["sysobjects"].Rows.Count - 1); i <= _to; i++)
+                    for (int i = 0; i < s.Tables["sysobjects"].Rows.Count; i++)
                     {
-                        Ln.Add(s.Tables["sysobjects"].Rows[i]["name"].ToString());
+                        FTables.Add(s.Tables["sysobjects"].Rows[i]["name"].ToString());
                     }
 
                     // Close is only reached on success; the Free calls below run either way and
@@ -132,9 +128,7 @@ namespace BELNOTEC.Data.SQL.AdoNet
 
 
 
-            GetTables_result = Ln;
-
-            return (GetTables_result);
+            return FTables;
         }
 
         protected internal void SetTables(TStrings Value)
@@ -241,27 +235,23 @@ namespace BELNOTEC.Data.SQL.AdoNet
 
         protected internal void DoAfterPost(TDataSet DataSet)
         {
+            try
             {
-                try
-                {
-                    FADONETConnector.ApplyUpdates(FADONETSQLAdapter);
-                }
-                catch (Exception E)
-                {
-                    // The exception is kept before reactivation because Active=false then true
-                    // closes and reloads everything, discarding the pending change and showing the
-                    // server's current rows.
-                    Exception EE = E;
-                    Active = false;
-                    Active = true;
+                FADONETConnector.ApplyUpdates(FADONETSQLAdapter);
+            }
+            catch (Exception E)
+            {
+                // Active=false then true closes and reloads everything, discarding the pending
+                // change and showing the server's current rows.
+                Active = false;
+                Active = true;
 
-                    // With a handler, the error is reported as a message and swallowed; without
-                    // one, the original exception is rethrown after the reload.
-                    if (FOnPostError != null)
-                        FOnPostError(DataSet, EE.Message);
-                    else
-                        throw;
-                }
+                // With a handler, the error is reported as a message and swallowed; without
+                // one, the original exception is rethrown after the reload.
+                if (FOnPostError != null)
+                    FOnPostError(DataSet, E.Message);
+                else
+                    throw;
             }
         }
 
@@ -273,12 +263,11 @@ namespace BELNOTEC.Data.SQL.AdoNet
             }
             catch (Exception E)
             {
-                Exception EE = E;
                 Active = false;
                 Active = true;
 
                 if (FOnDeleteError != null)
-                    FOnDeleteError(DataSet, EE.Message);
+                    FOnDeleteError(DataSet, E.Message);
                 else
                     throw;
             }
@@ -349,7 +338,6 @@ namespace BELNOTEC.Data.SQL.AdoNet
 			object S = null;
 			object DL = null;
 			object Conn = null;
-            object SourceObject;
             object[] Params = new object[1];
             
             lReturn = "";
@@ -359,8 +347,7 @@ namespace BELNOTEC.Data.SQL.AdoNet
             ConnectStr = "Provider=SQLOLEDB;" + ConnectStr;
 
 
-            Hr = Borland.Vcl.ActiveX.Unit.CoCreateInstance(Unit.Class_DataLinks, null, 7, Unit.IID_DataSourceLocator, out SourceObject);
-            DL = SourceObject;
+            Hr = Borland.Vcl.ActiveX.Unit.CoCreateInstance(Unit.Class_DataLinks, null, 7, Unit.IID_DataSourceLocator, out DL);
             Borland.Vcl.ComObj.Unit.OleCheck(Hr);
             // Because the prefix was added above, ConnectStr is never empty here, so the edit
             // branch is the one taken.
@@ -379,8 +366,7 @@ namespace BELNOTEC.Data.SQL.AdoNet
                 }
                 else
                 {
-                    Hr = Borland.Vcl.ActiveX.Unit.CoCreateInstance(Unit.Class_Connection, null, 7, Unit.IID_Connection, out SourceObject);
-                    Conn = SourceObject;
+                    Hr = Borland.Vcl.ActiveX.Unit.CoCreateInstance(Unit.Class_Connection, null, 7, Unit.IID_Connection, out Conn);
                     Borland.Vcl.ComObj.Unit.OleCheck(Hr);
                     Params[0] = ConnectStr;
                     Conn.GetType().InvokeMember("ConnectionString", InvokeSetFlags, null, Conn, Params);

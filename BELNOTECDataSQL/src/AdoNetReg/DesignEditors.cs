@@ -13,7 +13,6 @@ public partial class TTableNameEditor : Borland.Vcl.Design.DesignEditors.TString
 	public override void GetValues(Borland.Vcl.Classes.TGetStrProc Proc)
 	{
 		System.Int32 i;
-		System.Int32 Fi;
 		Borland.Vcl.Classes.TStringList TempList;
 
 		// Only the first selected component is inspected; any other type yields an empty
@@ -29,7 +28,7 @@ public partial class TTableNameEditor : Borland.Vcl.Design.DesignEditors.TString
 			// Works on a copy of the table list, and the finally block frees that copy even if
 			// Proc throws.
 			TempList.Assign(DS.Tables);
-			for (i = 0, Fi = TempList.Count - 1; i <= Fi; ++i) Proc.Invoke(TempList.get_Strings(i));
+			for (i = 0; i < TempList.Count; ++i) Proc.Invoke(TempList.get_Strings(i));
 		}
 		finally
 		{
